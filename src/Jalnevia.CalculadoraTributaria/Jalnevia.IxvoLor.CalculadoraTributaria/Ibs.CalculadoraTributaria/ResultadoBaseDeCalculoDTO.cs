@@ -1,0 +1,7 @@
+namespace CaldaVo.CalculadoraIbsCbs
+{
+    public class ResultadoBaseDeCalculoDTO
+    {
+        public decimal baseCalculo { get; set; }
+    }
+}
