@@ -69,7 +69,7 @@ namespace CaldaVo.CalculadoraIbsCbs
                         quantidade = quantidade,
                         ncm = itemDeEstoque.CodigoNcm,
                         numero = 1,
-                        cst = parametroIbsCbs.SituacaoTributaria.Codigo,
+                        cst = parametroIbsCbs.SituacaoTributaria.Cst,
                         cClassTrib = parametroIbsCbs.ClasseTributaria.Codigo
 
                     }

@@ -1,0 +1,9 @@
+namespace DataTransfer.DTO
+{
+    public class ItemDeEstoqueDTO
+    {
+        public int Id { get; set; }
+        public int? IdGrupo { get; set; }
+        public string CodigoNcm { get; set; }
+    }
+}

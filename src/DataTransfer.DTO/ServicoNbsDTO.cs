@@ -1,0 +1,7 @@
+namespace DataTransfer.DTO
+{
+    public class ServicoNbsDTO
+    {
+        public string Codigo { get; set; }
+    }
+}

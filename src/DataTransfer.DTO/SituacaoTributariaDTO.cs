@@ -1,0 +1,8 @@
+namespace DataTransfer.DTO
+{
+    public class SituacaoTributariaDTO
+    {
+        public int Id { get; set; }
+        public string Cst { get; set; }
+    }
+}
