@@ -173,17 +173,17 @@ namespace CaldaVo.CalculadoraIbsCbs
 
                 grupo.ValorTributo = Math.Round(valorBC * (grupo.Aliquota / 100M), 2);
 
-                if (grupo.Diferido != null)
-                {
-                    grupo.Diferido.ValorDiferimento = Math.Round(valorBC * (grupo.Diferido.PercDiferimento / 100M), 2);
-                    grupo.ValorTributo -= grupo.Diferido.ValorDiferimento;
-                }
-
                 if (grupo.ReducaoDeAliquota != null)
                 {
                     grupo.ReducaoDeAliquota.AliquotaEfetiva = grupo.Aliquota - ((grupo.Aliquota * grupo.ReducaoDeAliquota.PercReducaoAliquota) / 100M);
                     grupo.ValorTributo = Math.Round(valorBC * grupo.ReducaoDeAliquota.AliquotaEfetiva / 100M, 2);
 
+                }
+
+                if (grupo.Diferido != null)
+                {
+                    grupo.Diferido.ValorDiferimento = Math.Round(grupo.ValorTributo.Value * (grupo.Diferido.PercDiferimento / 100M), 2);
+                    grupo.ValorTributo -= grupo.Diferido.ValorDiferimento;
                 }
 
                 grupo.ValorTributo -= grupo.ValorDevolucaoTributo ?? 0M;
