@@ -185,7 +185,7 @@ namespace CaldaVo.CalculadoraIbsCbs
 
         private static HttpClient initClient(X509Certificate2 certificado)
         {
-            string url = "https://piloto-cbs.tributos.gov.br/servico/calculadora-consumo/api/";
+            string url = Environment.GetEnvironmentVariable("CALCULADORA_URL") ?? "https://piloto-cbs.tributos.gov.br/servico/calculadora-consumo/api/";
             var httpClientHandler = new HttpClientHandler();
             if (certificado != null)
                 httpClientHandler.ClientCertificates.Add(certificado);
