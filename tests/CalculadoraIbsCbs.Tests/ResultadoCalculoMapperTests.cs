@@ -1,4 +1,5 @@
 using CaldaVo.CalculadoraIbsCbs;
+using DataTransfer.DTO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -49,6 +50,11 @@ namespace CalculadoraIbsCbs.Tests
             var volta = new ResultadoCalculoMapper().Map(ibsCbsIs);
 
             Assert.True(JToken.DeepEquals(JToken.FromObject(origem), JToken.FromObject(volta)), JsonConvert.SerializeObject(volta));
+
+            var foraDoCache = new ResultadoCalculoMapper().Map(new IbsCbsIsDTO { IbsCbs = new IbsCbsIsDTO.IbsCbsDTO(), Is = new IbsCbsIsDTO.IsDTO() });
+
+            Assert.Null(foraDoCache.objetos[0].tribCalc.IBSCBS.cClassTrib);
+            Assert.Null(foraDoCache.objetos[0].tribCalc.IS.CSTIS);
         }
     }
 }

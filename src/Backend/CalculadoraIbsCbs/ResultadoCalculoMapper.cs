@@ -176,8 +176,8 @@ namespace CaldaVo.CalculadoraIbsCbs
                 {
                     IS = source.Is == null ? null : new ObjetoDTO.ISDTO
                     {
-                        CSTIS = source.Is.SituacaoTributaria.Cst,
-                        cClassTribIS = source.Is.ClasseTributaria.Codigo,
+                        CSTIS = source.Is.SituacaoTributaria?.Cst,
+                        cClassTribIS = source.Is.ClasseTributaria?.Codigo,
                         qTrib = source.Is.QuantidadeTributavelIs ?? 0,
                         uTrib = source.Is.UTribIs,
                         vBCIS = source.Is.ValorBcIs ?? 0,
@@ -187,8 +187,8 @@ namespace CaldaVo.CalculadoraIbsCbs
                     },
                     IBSCBS = source.IbsCbs == null ? null : new ResultadoCalculoDTO.ObjetoDTO.IBSCBSDTO
                     {
-                        CST = source.IbsCbs.SituacaoTributaria.Cst,
-                        cClassTrib = source.IbsCbs.ClasseTributaria.Codigo,
+                        CST = source.IbsCbs.SituacaoTributaria?.Cst,
+                        cClassTrib = source.IbsCbs.ClasseTributaria?.Codigo,
                         gIBSCBS = source.IbsCbs.IbsCbsRegimeGeral == null ? null : new ResultadoCalculoDTO.ObjetoDTO.IBSCBSDTO.gIBSCBSDTO
                         {
                             gIBSUF = source.IbsCbs.IbsCbsRegimeGeral.IbsDaUF == null ? null : new ResultadoCalculoDTO.ObjetoDTO.IBSCBSDTO.gIBSCBSDTO.gIBSUFDTO
