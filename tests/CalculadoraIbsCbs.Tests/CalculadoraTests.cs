@@ -35,7 +35,7 @@ namespace CalculadoraIbsCbs.Tests
             };
 
             Assert.Equal(772.5M, IbsCbsHelper.CalculaBaseDeCalculo(parametros));
-            Assert.Equal(0M, IbsCbsHelper.CalculaBaseDeCalculo(null));
+            Assert.Equal("Os valores da operação são obrigatórios.", Assert.Throws<Exception>(() => IbsCbsHelper.CalculaBaseDeCalculo(null)).Message);
         }
 
         [Fact]

@@ -13,7 +13,7 @@ namespace CaldaVo.CalculadoraIbsCbs
             var response = CalculadoraRestClient.Post("calculadora/base-calculo/cbs-ibs-mercadorias", JsonConvert.SerializeObject(parametros));
             if (!response.IsSucesso)
             {
-                return 0M;
+                throw new Exception(JsonConvert.DeserializeObject<ErroCalculoDTO>(response.Dados).detail);
             }
 
             var resultadoBaseDeCalculo = JsonConvert.DeserializeObject<ResultadoBaseDeCalculoDTO>(response.Dados);
