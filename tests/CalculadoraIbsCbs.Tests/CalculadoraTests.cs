@@ -91,6 +91,8 @@ namespace CalculadoraIbsCbs.Tests
             Assert.True(resposta.IsSucesso);
             Assert.Equal(new[] { "200028", "200034" }, JArray.Parse(resposta.Dados).Select(c => (string)c["cClassTrib"]));
             Assert.Equal("410999", (string)JArray.Parse(respostaDoCliente.Dados)[0]["cClassTrib"]);
+            Assert.False(CalculadoraRestClient.Get("calculadora/inexistente").IsSucesso);
+            Assert.False(CalculadoraRestClient.GetClient(null, null, "calculadora/inexistente", "1").IsSucesso);
         }
     }
 }

@@ -86,9 +86,9 @@ namespace CaldaVo.CalculadoraIbsCbs
             ApiResponseDTO apiResponse = null;
             Task.WaitAll(Task.Run(async () =>
                     {
-                        var client = initClient(null);
+                        using var client = initClient(null);
                         client.CancelPendingRequests();
-                        var postResponse = await client.PostAsync(uri, content);
+                        using var postResponse = await client.PostAsync(uri, content);
                         apiResponse = new ApiResponseDTO
                         {
                             IsSucesso = postResponse.IsSuccessStatusCode,
@@ -123,24 +123,24 @@ namespace CaldaVo.CalculadoraIbsCbs
             ApiResponseDTO apiResponse = null;
             Task.WaitAll(Task.Run(async () =>
                     {
-                        var client = initClient(certificado);
+                        using var client = initClient(certificado);
                         client.CancelPendingRequests();
-                        HttpResponseMessage responseMessage = await client.GetAsync(uri);
+                        using HttpResponseMessage responseMessage = await client.GetAsync(uri);
                         apiResponse = new ApiResponseDTO
                         {
                             IsSucesso = responseMessage.IsSuccessStatusCode,
                             Mensagem = responseMessage.ReasonPhrase
                         };
-                        if (responseMessage.Content.Headers.ContentType.MediaType == MimeTypeVO.json.Tipo)
+                        if (responseMessage.Content.Headers.ContentType?.MediaType == MimeTypeVO.json.Tipo)
                             apiResponse.Dados = await responseMessage.Content.ReadAsStringAsync();
-                        else if (responseMessage.Content.Headers.ContentType.MediaType == MimeTypeVO.pdf.Tipo)
+                        else if (responseMessage.Content.Headers.ContentType?.MediaType == MimeTypeVO.pdf.Tipo)
                         {
                             var contentStream = await responseMessage.Content.ReadAsStreamAsync();
                             apiResponse.DadosAsStream = new System.IO.MemoryStream();
                             await contentStream.CopyToAsync(apiResponse.DadosAsStream);
                             apiResponse.DadosAsStream.Position = 0;
                         }
-                        else if(responseMessage.Content.Headers.ContentType.MediaType == MimeTypeVO.html.Tipo)
+                        else if(responseMessage.Content.Headers.ContentType?.MediaType == MimeTypeVO.html.Tipo)
                             apiResponse.Dados = await responseMessage.Content.ReadAsStringAsync();
                     }
                 )
@@ -160,17 +160,17 @@ namespace CaldaVo.CalculadoraIbsCbs
             ApiResponseDTO apiResponse = null;
             Task.WaitAll(Task.Run(async () =>
                     {
-                        var client = initClient(certificado);
+                        using var client = initClient(certificado);
                         client.CancelPendingRequests();
-                        HttpResponseMessage responseMessage = await client.GetAsync(uri);
+                        using HttpResponseMessage responseMessage = await client.GetAsync(uri);
                         apiResponse = new ApiResponseDTO
                         {
                             IsSucesso = responseMessage.IsSuccessStatusCode,
                             Mensagem = responseMessage.ReasonPhrase
                         };
-                        if (responseMessage.Content.Headers.ContentType.MediaType == MimeTypeVO.json.Tipo)
+                        if (responseMessage.Content.Headers.ContentType?.MediaType == MimeTypeVO.json.Tipo)
                             apiResponse.Dados = await responseMessage.Content.ReadAsStringAsync();
-                        else if (responseMessage.Content.Headers.ContentType.MediaType == MimeTypeVO.pdf.Tipo)
+                        else if (responseMessage.Content.Headers.ContentType?.MediaType == MimeTypeVO.pdf.Tipo)
                         {
                             var contentStream = await responseMessage.Content.ReadAsStreamAsync();
                             apiResponse.DadosAsStream = new System.IO.MemoryStream();
