@@ -21,7 +21,7 @@ namespace CaldaVo.CalculadoraIbsCbs
 
         public static ApiResponseDTO Get(string uri)
         {
-            return @get(
+            return get(
                 null,
                 uri,
                 parameters: null);
@@ -29,7 +29,7 @@ namespace CaldaVo.CalculadoraIbsCbs
 
         public static ApiResponseDTO Get(string ambiente, X509Certificate2 certificado, string uri)
         {
-            return @get(
+            return get(
                 certificado,
                 uri,
                 parameters: null);
@@ -38,7 +38,7 @@ namespace CaldaVo.CalculadoraIbsCbs
         public static ApiResponseDTO Get(string ambiente, X509Certificate2 certificado, string uri, object p1)
         {
             var parameters = new List<string>(new[] { toString(p1) });
-            return @get(
+            return get(
                 certificado,
                 uri,
                 parameters);
@@ -47,7 +47,7 @@ namespace CaldaVo.CalculadoraIbsCbs
         public static ApiResponseDTO Get(string ambiente, X509Certificate2 certificado, string uri, object p1, object p2)
         {
             var parameters = new List<string>(new[] { toString(p1), toString(p2) });
-            return @get(
+            return get(
                 certificado,
                 uri,
                 parameters);
@@ -56,7 +56,7 @@ namespace CaldaVo.CalculadoraIbsCbs
         public static ApiResponseDTO Get(string ambiente, X509Certificate2 certificado, string uri, object p1, object p2, object p3)
         {
             var parameters = new List<string>(new[] { toString(p1), toString(p2), toString(p3) });
-            return @get(
+            return get(
                 certificado,
                 uri,
                 parameters);
@@ -65,7 +65,7 @@ namespace CaldaVo.CalculadoraIbsCbs
         public static ApiResponseDTO Get(string ambiente, X509Certificate2 certificado, string uri, object p1, object p2, object p3, object p4)
         {
             var parameters = new List<string>(new[] { toString(p1), toString(p2), toString(p3), toString(p4) });
-            return @get(
+            return get(
                 certificado,
                 uri,
                 parameters);
@@ -74,7 +74,7 @@ namespace CaldaVo.CalculadoraIbsCbs
         public static ApiResponseDTO Get(string ambiente, X509Certificate2 certificado, string uri, object p1, object p2, object p3, object p4, object p5)
         {
             var parameters = new List<string>(new[] { toString(p1), toString(p2), toString(p3), toString(p4), toString(p5) });
-            return @get(
+            return get(
                 certificado,
                 uri,
                 parameters);
@@ -111,7 +111,7 @@ namespace CaldaVo.CalculadoraIbsCbs
                 parameters);
         }
 
-        private static ApiResponseDTO @get(X509Certificate2 certificado, string uri, IEnumerable<string> parameters)
+        private static ApiResponseDTO get(X509Certificate2 certificado, string uri, IEnumerable<string> parameters)
         {
             if (parameters != null)
                 foreach (string param in parameters)
