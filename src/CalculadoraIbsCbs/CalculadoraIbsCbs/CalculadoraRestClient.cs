@@ -82,7 +82,7 @@ namespace CaldaVo.CalculadoraIbsCbs
 
         public static ApiResponseDTO Post(string uri, string dados)
         {
-            StringContent content = new StringContent(dados, Encoding.UTF8, "application/json");
+            StringContent content = new StringContent(dados, Encoding.UTF8, MimeTypeVO.json.Tipo);
             ApiResponseDTO apiResponse = null;
             Task.WaitAll(Task.Run(async () =>
                     {
